@@ -238,9 +238,10 @@ namespace Brilliant.Utility
             if (xnode != null)
             {
                 XmlElement elem = xnode as XmlElement;
-                // The attribute is changed only on the in-memory document that GetNode loaded.
-                // Nothing here writes it back to docPath.
+                // The attribute is changed on the document that GetNode loaded, which is then
+                // written back to docPath.
                 elem.SetAttribute(attribute, value);
+                XmlHelper.doc.Save(docPath);
             }
         }
         /// <summary>
@@ -258,6 +259,7 @@ namespace Brilliant.Utility
             {
                 XmlElement elem = xnode as XmlElement;
                 elem.SetAttribute(attribute, value);
+                XmlHelper.doc.Save(docPath);
             }
         }
     }

@@ -1,6 +1,6 @@
 namespace Brilliant.ORM
 {
-    public class Oracle : DataProviderBase
+    public partial class Oracle : DataProviderBase
     {
         /// <summary>
         /// The connection string is handed unchanged to the base provider.

@@ -10,32 +10,15 @@ namespace Brilliant.ORM
     /// Oracle类，IDataProvider接口的实现
     /// Date:     2021/12/16
     /// </summary>
-    public class Oracle : IDataProvider
+    public partial class Oracle : IDataProvider
     {
         private DBTrans dbTrans;
-        private string connectionString;
-
-        public String ConnectionString
-        {
-            get { return connectionString; }
-            set { connectionString = value; }
-        }
-
         /// <summary>
         /// 当前数据操作是否处于事务
         /// </summary>
         public bool Transaction
         {
             get { return dbTrans != null; }
-        }
-
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        /// <param name="connectionString"></param>
-        public Oracle(string connectionString)
-        {
-            ConnectionString = connectionString;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Brilliant.ORM
     /// <summary>
     /// MySQL 数据库提供者
     /// </summary>
-    public class MySql : DataProviderBase
+    public partial class MySql : DataProviderBase
     {
         /// <summary>
         /// 数据分页类型

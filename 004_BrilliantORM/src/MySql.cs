@@ -8,10 +8,8 @@ namespace Brilliant.ORM
     /// <summary>
     /// Brilliant连接的MySql数据库对象
     /// </summary>
-    public class MySql : Brilliant.ORM.IDataProvider
+    public partial class MySql : Brilliant.ORM.IDataProvider
     {
-        public string ConnectionString { get; set; }
-
         /// <summary>
         /// True only between BeginTransaction and Commit or Rollback, which reset dbTrans to null.
         /// </summary>
@@ -24,11 +22,6 @@ namespace Brilliant.ORM
         }
 
         private DBTrans dbTrans;
-
-        public MySql(string connectionString)
-        {
-            this.ConnectionString = connectionString;
-        }
 
         #region 事务操作
 

@@ -5,7 +5,7 @@ namespace Brilliant.ORM
 	/// <summary>
 	/// SQLite数据访问处理提供者，用于定义和封装与数据库的访问操作的实例
 	/// </summary>
-	public class SQLite : DataProviderBase
+	public partial class SQLite : DataProviderBase
 	{
 		/// <summary>
 		/// 获取 数据库的分页方式。

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 namespace Brilliant.ORM
 {
-	public class SQLite : IDataProvider
+	public partial class SQLite : IDataProvider
 	{
 		private DBTrans dbTrans;
 		
 		#region 属性
-		
-		public string ConnectionString { get; set; }
 		
 		public bool Transaction
 		{
@@ -19,11 +17,6 @@ namespace Brilliant.ORM
 		}
 		#endregion
 		
-		public SQLite(string connectionString)
-		{
-			ConnectionString = connectionString;
-		}
-
 		#region 事务
 		
 		public void BeginTransaction()
