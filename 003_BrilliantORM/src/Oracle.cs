@@ -13,6 +13,7 @@ namespace Brilliant.ORM
     public partial class Oracle : IDataProvider
     {
         private DBTrans dbTrans;
+
         /// <summary>
         /// 当前数据操作是否处于事务
         /// </summary>
