@@ -95,7 +95,10 @@ namespace Brilliant.ORM
 		/// </summary>
 		public void Rollback()
 		{
-			Trans.Rollback();
+			// Trans is null when BeginTransaction failed before it began; Close still releases the
+			// connection.
+			if (Trans != null)
+				Trans.Rollback();
 		}
 	}
 

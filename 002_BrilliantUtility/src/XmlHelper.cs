@@ -2,6 +2,7 @@ namespace Brilliant.Utility
 {
 
     using System.Xml;
+    using System.Threading;
     using System.Collections.Generic;
 
     /// <summary>
@@ -10,10 +11,11 @@ namespace Brilliant.Utility
     public class XmlHelper
     {
         /// <summary>
-        /// One document is shared by every method, so each call reloads it from the given path and
-        /// replaces what the previous call loaded. Concurrent callers share the same instance.
+        /// Each thread has its own document, so concurrent callers don't replace each other's; each
+        /// call reloads it from the given path and replaces what that thread's previous call loaded.
         /// </summary>
-        private static XmlDocument doc = new XmlDocument { XmlResolver = null };
+        private static ThreadLocal<XmlDocument> docs = new ThreadLocal<XmlDocument>(() => new XmlDocument { XmlResolver = null });
+        private static XmlDocument doc { get { return docs.Value; } }
         private static string prefix = "pf";
         private static string xmlNamespace = "http://schemas.microsoft.com/developer/msbuild/2003";
 
@@ -66,7 +68,7 @@ namespace Brilliant.Utility
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(XmlHelper.doc.NameTable);
             // Elements in a default namespace can't be matched by unprefixed XPath names. Binding
             // the prefix to that URI is what lets a query reach them.
-            nsmgr.AddNamespace(XmlHelper.prefix, XmlHelper.xmlNamespace);
+            nsmgr.AddNamespace(XmlHelper.prefix, string.IsNullOrEmpty(xmlNamespace) ? XmlHelper.xmlNamespace : xmlNamespace);
             return XmlHelper.doc.SelectSingleNode(xpath, nsmgr);
         }
         /// <summary>
@@ -94,7 +96,7 @@ namespace Brilliant.Utility
                 XmlHelper.xmlNamespace = xmlNamespace;
 
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(XmlHelper.doc.NameTable);
-            nsmgr.AddNamespace(XmlHelper.prefix, XmlHelper.xmlNamespace);
+            nsmgr.AddNamespace(XmlHelper.prefix, string.IsNullOrEmpty(xmlNamespace) ? XmlHelper.xmlNamespace : xmlNamespace);
             return XmlHelper.doc.SelectNodes(xpath, nsmgr);
         }
         /// <summary>

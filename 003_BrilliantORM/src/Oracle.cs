@@ -123,8 +123,17 @@ namespace Brilliant.ORM
             // it only when the caller disposes or closes the returned reader, so callers must
             // always do so or the connection stays open.
             OracleConnection conn = new OracleConnection(ConnectionString);
-            OracleCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
-            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                OracleCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                // With no reader to close it, the connection is disposed here.
+                conn.Dispose();
+                throw;
+            }
         }
 
 
@@ -158,11 +167,10 @@ namespace Brilliant.ORM
             {
                 dbTrans.Cmd.CommandText = sql.CmdText;
                 dbTrans.Cmd.CommandType = sql.CmdType;
-                // When Parameters is null the old list is kept, so a parameterless statement in a
-                // transaction runs with the previous statement's parameters still attached.
+                // The previous statement's parameters are cleared even when Parameters is null.
+                dbTrans.Cmd.Parameters.Clear();
                 if (sql.Parameters != null)
                 {
-                    dbTrans.Cmd.Parameters.Clear();
                     dbTrans.Cmd.Parameters.AddRange(sql.Parameters);
                 }
                 return dbTrans.Cmd.ExecuteNonQuery();

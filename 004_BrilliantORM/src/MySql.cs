@@ -91,10 +91,19 @@ namespace Brilliant.ORM
         public IDataReader ExecDataReader(SQL sql)
         {
             MySqlConnection conn = new MySqlConnection(ConnectionString);
-            MySqlCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
-            // CloseConnection ties the connection's lifetime to the reader, so the caller must
-            // dispose the reader or the connection stays open.
-            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                MySqlCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
+                // CloseConnection ties the connection's lifetime to the reader, so the caller must
+                // dispose the reader or the connection stays open.
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                // With no reader to close it, the connection is disposed here.
+                conn.Dispose();
+                throw;
+            }
         }
 
         public object ExecScalar(SQL sql)
@@ -115,11 +124,11 @@ namespace Brilliant.ORM
                 dbTrans.Cmd.CommandText = sql.CmdText;
                 dbTrans.Cmd.CommandType = sql.CmdType;
 
-                // With null parameters the previous statement's parameters stay on the shared
-                // command, so a later statement without parameters still carries them.
+                // The previous statement's parameters are cleared from the shared command even
+                // when this one has none.
+                dbTrans.Cmd.Parameters.Clear();
                 if (sql.Parameters != null)
                 {
-                    dbTrans.Cmd.Parameters.Clear();
                     dbTrans.Cmd.Parameters.AddRange(sql.Parameters);
                 }
                 

@@ -78,10 +78,19 @@ namespace Brilliant.ORM
 		public IDataReader ExecDataReader(SQL sql)
 		{
 			SQLiteConnection conn = new SQLiteConnection(ConnectionString);
-			SQLiteCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
-			// CommandBehavior.CloseConnection ties the connection's life to the reader, so the
-			// caller must dispose the reader or the connection stays open.
-			return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+			try
+			{
+				SQLiteCommand cmd = PrepareCommand(conn, sql.CmdText, sql.CmdType, sql.Parameters);
+				// CommandBehavior.CloseConnection ties the connection's life to the reader, so the
+				// caller must dispose the reader or the connection stays open.
+				return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch
+			{
+				// With no reader to close it, the connection is disposed here.
+				conn.Dispose();
+				throw;
+			}
 		}
 		
 		public object ExecScalar(SQL sql)
@@ -101,11 +110,11 @@ namespace Brilliant.ORM
 			{
 				dbTrans.Cmd.CommandText = sql.CmdText;
 				dbTrans.Cmd.CommandType = sql.CmdType;
-				// With null parameters the shared command keeps whatever parameters the previous
-				// statement left on it.
+				// The shared command drops the previous statement's parameters even when this one
+				// has none.
+				dbTrans.Cmd.Parameters.Clear();
 				if (sql.Parameters != null)
 				{
-					dbTrans.Cmd.Parameters.Clear();
 					dbTrans.Cmd.Parameters.AddRange(sql.Parameters);
 				}
 				return dbTrans.Cmd.ExecuteNonQuery();

@@ -91,6 +91,19 @@ namespace Brilliant.Tests
             SQL failing = new SQL { CmdText = "INSERT INTO missing_" + table + " (id) VALUES (1)" };
             Assert.Equal(0, db.ExecTrans(new List<SQL> { Insert(3, "c"), failing }));
             Assert.Equal(2, Count());
+
+            // A statement without parameters must not run on the previous statement's ones.
+            SQL unbound = new SQL { CmdText = "UPDATE " + table + " SET name = " + prefix + "name" };
+            Assert.Equal(0, db.ExecTrans(new List<SQL> { Insert(3, "c"), unbound }));
+            Assert.Equal(2, Count());
+
+            // A database that can't be reached gives 0 and leaves no transaction behind.
+            string connectionString = db.ConnectionString;
+            db.ConnectionString = provider == "mysql" ? connectionString + ";Pwd=wrong" : "Data Source=" + Path.Combine(Path.GetTempPath(), table, "x.db");
+            Assert.Equal(0, db.ExecTrans(new List<SQL> { Insert(3, "c") }));
+            Assert.False(db.Transaction);
+            db.ConnectionString = connectionString;
+            Assert.Equal(1, db.ExecNonQuerry(Insert(3, "c")));
         }
 
         [Theory, MemberData(nameof(Providers))]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Brilliant.Utility;
 using Xunit;
 
@@ -72,6 +73,20 @@ namespace Brilliant.Tests
             Assert.Equal("b", XmlHelper.GetNodeValue(config, "//item[2]", "key"));
             Assert.Equal(new[] { "1", "2" }, XmlHelper.GetNodesValue(config, "//item", null));
             Assert.Equal("", XmlHelper.GetNodeValue(config, "//missing", "key"));
+        }
+
+        [Fact]
+        public void XmlHelperServesConcurrentCallers()
+        {
+            string project = Project();
+            string other = Write("q.csproj", "<Project xmlns=\"urn:other\"><Compile Include=\"Q.cs\" /></Project>");
+            Parallel.For(0, 4000, i =>
+            {
+                if (i % 2 == 0)
+                    Assert.Equal("A.cs", XmlHelper.GetNodeValue(project, "//pf:Compile", "Include", MsBuild));
+                else
+                    Assert.Equal("Q.cs", XmlHelper.GetNodeValue(other, "//pf:Compile", "Include", "urn:other"));
+            });
         }
 
         [Fact]
